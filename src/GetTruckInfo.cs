@@ -98,7 +98,7 @@ public class GetTruckInfo : MonoBehaviour {
 			StartCoroutine (waitoenable());
 			packCcounter += 1;
 			// Label shows packets left and the payout _c*50 + _c + 300; for truck_1 that is "9
-			// |860" after the first packet.
+			// |810" after the first packet.
 			gameObject.transform.parent.GetChild(0).GetChild(1).GetComponent<tk2dTextMesh>().text = (_c - packCcounter).ToString() + " |" + ((_c*5*10)+(_c+300)).ToString();
 
 			// Equality test: if _c drops below the current count after a sprite swap, this load

@@ -40,9 +40,9 @@ public class MainMenu : MonoBehaviour
         DontDestroyOnLoad(GameObject.Find("s_bg"));
         GameObject.Find("s_bg").GetComponent<AudioSource>().enabled = true;
 
-        // Play is skipped while the music is already playing, so returning to the menu does not
-        // restart the track.
-        if (!GameObject.Find("s_bg").GetComponent<AudioSource>().isPlaying)
+        // Play is skipped while the music is muted or already playing, so a pass neither undoes Mute
+        // nor restarts the track on returning to the menu.
+        if (PlayerPrefs.GetInt("sound") == 0 && !GameObject.Find("s_bg").GetComponent<AudioSource>().isPlaying)
         {
             GameObject.Find("s_bg").GetComponent<AudioSource>().Play();
         }
