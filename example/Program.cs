@@ -47,7 +47,10 @@ static class Program
         Say($"muted: {Playing("s_bg")}, sound pref {PlayerPrefs.GetInt("sound")}");
         Tap("MainMenu", "Mute");
         Say($"unmuted: {Playing("s_bg")}, sound pref {PlayerPrefs.GetInt("sound")}");
-        foreach (var method in new[] { "_remove", "_restore", "policy", "more", "_fb", "rate", "MoreBtns" })
+        Tap("MainMenu", "_remove");
+        Tap("MainMenu", "_restore");
+        Say("remove_ads owned: " + PlayerPrefs.GetInt("remove_ads"));
+        foreach (var method in new[] { "policy", "more", "_fb", "rate", "MoreBtns" })
             Tap("MainMenu", method);
         Run(1);
         Say($"popup open: pop_btns scale {Find("pop_btns").transform.localScale}, play button enabled {Find("play").GetComponent<tk2dButton>().enabled}");
