@@ -28,14 +28,15 @@ static class Program
         Open(Menu);
         Run(1.1);
         Say($"{Playing("s_bg")}; machine pictures {Find("packing_machine").GetComponent<SpriteRenderer>().sprite.name} and {Find("packing_machine_back").GetComponent<SpriteRenderer>().sprite.name}");
-        Say("revoke button shown: " + Find("MainMenu").GetComponent<MainMenu>().revokeConsent.activeSelf);
+        var revoke = Find("MainMenu").GetComponent<MainMenu>().revokeConsent;
+        Say("revoke button shown: " + revoke.activeSelf);
         Say("the player accepts the consent dialog");
         MoPubAndroid.CurrentConsentStatus = MoPubBase.Consent.Status.Consented;
         Run(0.1);
-        Say("revoke button shown: " + Find("MainMenu").GetComponent<MainMenu>().revokeConsent.activeSelf);
+        Say("revoke button shown: " + revoke.activeSelf);
         Tap("MainMenu", "gdpr");
         Run(0.1);
-        Say($"consent {MoPubAndroid.CurrentConsentStatus}; revoke button shown: {Find("MainMenu").GetComponent<MainMenu>().revokeConsent.activeSelf}");
+        Say($"consent {MoPubAndroid.CurrentConsentStatus}; revoke button shown: {revoke.activeSelf}");
         NPBinding.GameServices.steps["Trucks"] = 10;
         foreach (var method in new[] { "Signin", "Leaderboards" })
             Tap("MainMenu", method);
