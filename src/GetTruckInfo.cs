@@ -128,14 +128,14 @@ public class GetTruckInfo : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Runs when the truck reaches its drive-off point, so packets arriving before then still count
-	/// towards the full load.
+	/// Runs when the truck reaches its drive-off point; packets that arrived after the load was full
+	/// carry over to the next load.
 	/// </summary>
 	void SetPackCounter(){
 		
-		gameObject.transform.parent.GetChild(0).GetChild(0).transform.localScale = new Vector2(0, 1);
+		gameObject.transform.parent.GetChild(0).GetChild(0).transform.localScale = new Vector2((float)(packCcounter - _c) / _c, 1);
 
-		packCcounter = 0;
+		packCcounter -= _c;
 	}
 
 	IEnumerator waitoenable(){

@@ -8,8 +8,17 @@ using UnityEngine.UI;
 public class MainMenu : MonoBehaviour
 {
 
+    // The music object kept from the first menu visit.
+    private static GameObject music;
+
     private void Awake()
     {
+        // A menu loaded again brings its own s_bg; it goes at once, so only the kept one is found
+        // and plays.
+        if (music != null)
+            foreach (AudioSource source in FindObjectsOfType<AudioSource>())
+                if (source.name == "s_bg" && source.gameObject != music)
+                    DestroyImmediate(source.gameObject);
         Mediation.Instance.LoadConsent();
         Mediation.Instance.RequestBanner();
         Mediation.Instance.RequestInterstitial();
@@ -37,7 +46,8 @@ public class MainMenu : MonoBehaviour
 
         // The background music object is kept across scene loads, so later scenes find the same
         // AudioSource by name.
-        DontDestroyOnLoad(GameObject.Find("s_bg"));
+        music = GameObject.Find("s_bg");
+        DontDestroyOnLoad(music);
         GameObject.Find("s_bg").GetComponent<AudioSource>().enabled = true;
 
         // Play is skipped while the music is muted or already playing, so a pass neither undoes Mute

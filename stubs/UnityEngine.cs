@@ -16,6 +16,10 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => ((GameObject)obj).Kill();
 
+        public static void DestroyImmediate(Object obj) => Destroy(obj);
+
+        public static T[] FindObjectsOfType<T>() => GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+
         public static void DontDestroyOnLoad(Object target) => ((GameObject)target).kept = true;
 
         // As in Unity, a destroyed object compares equal to null.
