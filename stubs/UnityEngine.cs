@@ -305,7 +305,7 @@ namespace UnityEngine
             }
         }
 
-        static List<MonoBehaviour> Live() => GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
+        static List<MonoBehaviour> Live() => Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.enabled).ToList();
 
         internal static void Resume(MonoBehaviour owner, IEnumerator routine)
         {

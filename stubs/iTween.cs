@@ -26,14 +26,15 @@ public class iTween
         float speed = Convert.ToSingle(args["speed"]), delay = Convert.ToSingle(args["delay"]);
         bool loop = Equals(args["looptype"], LoopType.loop);
         var lengths = path.Skip(1).Select((p, i) => Vector3.Distance(path[i], p)).ToArray();
+        float total = lengths.Sum();
         double created = PlayerLoop.time;
         PlayerLoop.tweens.Add(() =>
         {
             double d = (PlayerLoop.time - created - delay) * speed;
             if (target.destroyed || d < 0)
                 return !target.destroyed;
-            bool end = !loop && d >= lengths.Sum();
-            d = end ? lengths.Sum() : d % lengths.Sum();
+            bool end = !loop && d >= total;
+            d = end ? total : d % total;
             int i = 0;
             for (; i < lengths.Length - 1 && d > lengths[i]; i++)
                 d -= lengths[i];
@@ -49,5 +50,5 @@ public class iTweenPath : MonoBehaviour
     public Vector3[] nodes;
 
     public static Vector3[] GetPath(string requestedName) =>
-        GameObject.all.Select(g => g.GetComponent<iTweenPath>()).First(p => p != null && p.pathName == requestedName).nodes;
+        FindObjectsOfType<iTweenPath>().First(p => p.pathName == requestedName).nodes;
 }
