@@ -12,7 +12,7 @@ public class GetTruckInfo : MonoBehaviour {
 
 	public bool truck_flag = true;
 	public int packCcounter;
-	private int _c;
+	private int capacity;
 	private int _cChecker;
 	private float part;
 
@@ -85,25 +85,25 @@ public class GetTruckInfo : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider other){
-		// Only a packet hitting another packet counts; the collider is disabled until waitoenable
+		// Only a packet hitting another packet counts; the collider is disabled until WaitToEnable
 		// so one contact is not counted again during the shake.
 		if(gameObject.tag == "packet" && other.gameObject.tag == "packet"){
 			GameObject.Find ("s_coinbell").GetComponent<AudioSource> ().Play ();
 			print ("c + "+part);
 			gameObject.GetComponent<BoxCollider> ().enabled = false;
-			// Grows the bar by 1/_c per packet, so after _c packets it reaches 1 more than it
-			// started; with truck_1 each packet adds 0.1.
-			gameObject.transform.parent.GetChild(0).GetChild(0).transform.localScale = new Vector2(gameObject.transform.parent.GetChild(0).GetChild(0).transform.localScale.x + (float)1 / _c, gameObject.transform.parent.GetChild(0).GetChild(0).transform.localScale.y);
+			// Grows the bar by 1/capacity per packet, so after capacity packets it reaches 1 more
+			// than it started; with truck_1 each packet adds 0.1.
+			gameObject.transform.parent.GetChild(0).GetChild(0).transform.localScale = new Vector2(gameObject.transform.parent.GetChild(0).GetChild(0).transform.localScale.x + (float)1 / capacity, gameObject.transform.parent.GetChild(0).GetChild(0).transform.localScale.y);
 			gameObject.transform.parent.transform.DOShakePosition (.3f, .3f, 1, 90, false).SetEase (Ease.Linear);
-			StartCoroutine (waitoenable());
+			StartCoroutine (WaitToEnable());
 			packCcounter += 1;
-			// Label shows packets left and the payout _c*50 + _c + 300; for truck_1 that is "9
-			// |810" after the first packet.
-			gameObject.transform.parent.GetChild(0).GetChild(1).GetComponent<tk2dTextMesh>().text = (_c - packCcounter).ToString() + " |" + ((_c*5*10)+(_c+300)).ToString();
+			// Label shows packets left and the payout capacity*50 + capacity + 300; for truck_1
+			// that is "9 |810" after the first packet.
+			gameObject.transform.parent.GetChild(0).GetChild(1).GetComponent<tk2dTextMesh>().text = (capacity - packCcounter).ToString() + " |" + ((capacity*5*10)+(capacity+300)).ToString();
 
-			// Equality test: if _c drops below the current count after a sprite swap, this load
+			// Equality test: if capacity drops below the current count after a sprite swap, this load
 			// never completes.
-			if(packCcounter == _c){
+			if(packCcounter == capacity){
 				// Drives off after 1 s, resets the bar and count on arrival, then a second tween
 				// starting at 2 s brings the truck back.
 				gameObject.transform.parent.DOLocalMove (new Vector2 (40.43f, -8.74f), 0.5f, false).OnComplete(() => SetPackCounter()).SetDelay(1f);
@@ -113,12 +113,12 @@ public class GetTruckInfo : MonoBehaviour {
 				Helper.Instance.PlaySound ("s_coinbell", 0.3f);
 				GameObject.Find ("s_truck_go").GetComponent<AudioSource> ().Play ();
 
-				GameObject gm = (GameObject)gameObject.transform.parent.gameObject.transform.parent.gameObject;
+				GameObject gm = gameObject.transform.parent.gameObject.transform.parent.gameObject;
 				print (gm.name);
 
 				// The payout is queued on the coinController of the unit's first sibling; the coin
 				// text shows the stored total, which may not yet include this payout.
-				gm.transform.parent.GetChild (0).GetComponent<coinController> ().coinArray.Add (((_c*5*10)+(_c+300)));
+				gm.transform.parent.GetChild (0).GetComponent<coinController> ().coinArray.Add (((capacity*5*10)+(capacity+300)));
 				gm.transform.parent.GetChild (0).GetComponent<coinController> ().count += 1;
 				gm.transform.parent.GetChild (0).transform.GetChild (3).GetComponent<ParticleSystem> ().Play ();
 				GameObject.Find ("coin_text").GetComponent<UnityEngine.UI.Text> ().text = PlayerPrefs.GetInt ("coin") + "";
@@ -133,63 +133,63 @@ public class GetTruckInfo : MonoBehaviour {
 	/// </summary>
 	void SetPackCounter(){
 		
-		gameObject.transform.parent.GetChild(0).GetChild(0).transform.localScale = new Vector2((float)(packCcounter - _c) / _c, 1);
+		gameObject.transform.parent.GetChild(0).GetChild(0).transform.localScale = new Vector2((float)(packCcounter - capacity) / capacity, 1);
 
-		packCcounter -= _c;
+		packCcounter -= capacity;
 	}
 
-	IEnumerator waitoenable(){
+	IEnumerator WaitToEnable(){
 		yield return new WaitForSeconds (1f);
 		gameObject.GetComponent<BoxCollider> ().enabled = true;
 	}
 
 	/// <summary>
-	/// Capacity comes from the parent sprite name; an unlisted name keeps the previous _c, which is
-	/// 0 before any match and would give a divide-by-zero.
+	/// Capacity comes from the parent sprite name; an unlisted name keeps the previous capacity,
+	/// which is 0 before any match and would give a divide-by-zero.
 	/// </summary>
 	void resetTruckCapacity (){
 		if(gameObject.transform.parent.GetComponent<SpriteRenderer> ().sprite.name == "truck_1"){
-			_c = 10;
+			capacity = 10;
 		}
 		if(gameObject.transform.parent.GetComponent<SpriteRenderer> ().sprite.name == "truck_2"){
-			_c = 15;
+			capacity = 15;
 		}
 		if(gameObject.transform.parent.GetComponent<SpriteRenderer> ().sprite.name == "truck_3"){
-			_c = 20;
+			capacity = 20;
 		}
 		if(gameObject.transform.parent.GetComponent<SpriteRenderer> ().sprite.name == "truck_4"){
-			_c = 35;
+			capacity = 35;
 		}
 		if(gameObject.transform.parent.GetComponent<SpriteRenderer> ().sprite.name == "truck_5"){
-			_c = 40;
+			capacity = 40;
 		}
 		if(gameObject.transform.parent.GetComponent<SpriteRenderer> ().sprite.name == "truck_6"){
-			_c = 45;
+			capacity = 45;
 		}
 		if(gameObject.transform.parent.GetComponent<SpriteRenderer> ().sprite.name == "truck_7"){
-			_c = 50;
+			capacity = 50;
 		}
 		if(gameObject.transform.parent.GetComponent<SpriteRenderer> ().sprite.name == "truck_8"){
-			_c = 65;
+			capacity = 65;
 		}
 		if(gameObject.transform.parent.GetComponent<SpriteRenderer> ().sprite.name == "truck_9"){
-			_c = 70;
+			capacity = 70;
 		}
 		if(gameObject.transform.parent.GetComponent<SpriteRenderer> ().sprite.name == "truck_10"){
-			_c = 75;
+			capacity = 75;
 		}
 		if(gameObject.transform.parent.GetComponent<SpriteRenderer> ().sprite.name == "truck_11"){
-			_c = 100;
+			capacity = 100;
 		}
 		if(gameObject.transform.parent.GetComponent<SpriteRenderer> ().sprite.name == "truck_12"){
-			_c = 105;
+			capacity = 105;
 		}
 		if(gameObject.transform.parent.GetComponent<SpriteRenderer> ().sprite.name == "truck_13"){
-			_c = 120;
+			capacity = 120;
 		}
 		if(gameObject.transform.parent.GetComponent<SpriteRenderer> ().sprite.name == "truck_14"){
 			// truck_14 holds 25, out of step with the rising numbering.
-			_c = 25;
+			capacity = 25;
 		}
 		// Clearing truck_flag elsewhere requests an empty bar and count on the next tick.
 		if (!truck_flag) {
@@ -198,10 +198,10 @@ public class GetTruckInfo : MonoBehaviour {
 			packCcounter = 0;
 		}
 
-		// Integer division: 10/_c is 1 for truck_1 and 0 for every larger capacity, before the
-		// float conversion.
-		part = 10/_c;
+		// Integer division: 10/capacity is 1 for truck_1 and 0 for every larger capacity, before
+		// the float conversion.
+		part = 10/capacity;
 
-		gameObject.transform.parent.GetChild(0).GetChild(1).GetComponent<tk2dTextMesh>().text = (_c - packCcounter).ToString() + " |" + ((_c*5*10)+(_c+300)).ToString();
+		gameObject.transform.parent.GetChild(0).GetChild(1).GetComponent<tk2dTextMesh>().text = (capacity - packCcounter).ToString() + " |" + ((capacity*5*10)+(capacity+300)).ToString();
 	}
 }
