@@ -17,7 +17,7 @@ public class PackMovement : MonoBehaviour
     float pm_delay = 15.0f; // The initial start delay wait time of the pack
     float pm_time = 5.0f; // The transit time before a pack is loaded into the truck
     float delayYield = 5.0f; // The chaser(second) packs delay time
-    float packAprrox = 1.5f;
+    float packApprox = 1.5f;
 
     void Awake()
     {
@@ -33,22 +33,22 @@ public class PackMovement : MonoBehaviour
         packCounter = 0;
         yield return new WaitForSeconds(pm_delay);
 
-        news();
+        MovePacks();
 
         // First count comes 2.5 s after the packs start, then one every 5 s to match each pack's
         // trip time.
-        InvokeRepeating("PackCounterInTruck", packAprrox + 1, pm_time);
+        InvokeRepeating("PackCounterInTruck", packApprox + 1, pm_time);
     }
 
-    void news()
+    void MovePacks()
     {
         print("call _ news ");
         // SetLoops(-1) repeats forever, jumping back to the start after each trip.
         pack1.transform.DOLocalMove(final.transform.localPosition, pm_time).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart).SetDelay(1);
         // Packs 2 and 3 both start 4 s after the tween begins (2.5 + 1.5), one second before pack
         // 1's first arrival.
-        pack2.transform.DOLocalMove(final.transform.localPosition, pm_time).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart).SetDelay(2.5f + packAprrox);
-        pack3.transform.DOLocalMove(final.transform.localPosition, pm_time).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart).SetDelay(2.5f + packAprrox);
+        pack2.transform.DOLocalMove(final.transform.localPosition, pm_time).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart).SetDelay(2.5f + packApprox);
+        pack3.transform.DOLocalMove(final.transform.localPosition, pm_time).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart).SetDelay(2.5f + packApprox);
     }
 
     void PackCounterInTruck()
