@@ -91,7 +91,7 @@ public class LeaderboardManager : MonoBehaviour {
 	}
 	#endregion
 
-	#region Local Methodss
+	#region Local Methods
 
 	/// <summary>
 	/// This method will call Native plugin method to authenticate local user
@@ -124,9 +124,9 @@ public class LeaderboardManager : MonoBehaviour {
 	/// <summary>
 	/// This method will call Native plugin method to show leaderboard (based on global id)
 	/// </summary>
-	private void ShowLeaderboardUIWithGlobalID(string _leaderboadGID)
+	private void ShowLeaderboardUIWithGlobalID(string _leaderboardGID)
 	{
-		NPBinding.GameServices.ShowLeaderboardUIWithGlobalID(_leaderboadGID, m_timeScope, (_error) => {
+		NPBinding.GameServices.ShowLeaderboardUIWithGlobalID(_leaderboardGID, m_timeScope, (_error) => {
 		});
 	}
 
@@ -135,11 +135,11 @@ public class LeaderboardManager : MonoBehaviour {
 	/// </summary>
 	private void ReportProgressWithGlobalID(string _achievementGID, int step)
 	{
-		int stepsNoNeeded = NPBinding.GameServices.GetNoOfStepsForCompletingAchievement(_achievementGID);
+		int stepsNeeded = NPBinding.GameServices.GetNoOfStepsForCompletingAchievement(_achievementGID);
 
 		// Example: 3 of 10 steps gives 30.0. If the step count is 0 the double division gives
 		// infinity or NaN, not an exception.
-		double value = ((double)step / (double)stepsNoNeeded) * 100.0;
+		double value = ((double)step / stepsNeeded) * 100.0;
 
 		NPBinding.GameServices.ReportProgressWithGlobalID(_achievementGID, value, (_status, _error) => {
 		});
