@@ -68,7 +68,7 @@ public class MainMenu : MonoBehaviour
         GetName._currentObj = string.Empty;
         // Random.Range with ints excludes the upper bound, so this picks picture 1 to 6, and the
         // front and back sprites share the same number.
-        GameObject.Find("packing_machine").GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("_packing_machine/packing_machine_" + random + "");
+        GameObject.Find("packing_machine").GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("_packing_machine/packing_machine_" + random);
         GameObject.Find("packing_machine_back").GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("_packing_machine/packing_machine_" + random + "_back");
         // Starting Start again makes this whole routine run again about once a second, so the
         // score post, music check and machine picture all repeat on each pass.
@@ -105,11 +105,11 @@ public class MainMenu : MonoBehaviour
         // any other status leaves the button as it is.
         if (MoPubAndroid.CurrentConsentStatus == MoPubBase.Consent.Status.Consented)
         {
-            revokeConsent.gameObject.SetActive(true);
+            revokeConsent.SetActive(true);
         }
         else if (MoPubAndroid.CurrentConsentStatus == MoPubBase.Consent.Status.Unknown || MoPubAndroid.CurrentConsentStatus == MoPubBase.Consent.Status.Denied)
         {
-            revokeConsent.gameObject.SetActive(false);
+            revokeConsent.SetActive(false);
         }
     }
 
